@@ -95,6 +95,10 @@ public class CharacterController : NetworkBehaviour
             rigidBody.velocity = velocity;
         }
 
+        if (shouldJump) {
+            rigidBody.velocity = new Vector3(rigidBody.velocity.x, jumpVelocity, rigidBody.velocity.z);
+        }
+
         if (GetCurrentSpeed() >= 0.5f || movement.x != 0f || movement.z != 0f)
         {
             float deltaAngle = Quaternion.Angle(transform.rotation, targetRotation);

@@ -156,7 +156,7 @@ public class PlayerCursor : MonoBehaviour
     /// <param name="interactable"></param>
     public void OnLeftClick(Interactable interactable)
     {
-        
+        PlaceItem(interactable.GetComponent<Inventory>());
     }
 
     /// <summary>
@@ -293,6 +293,14 @@ public class PlayerCursor : MonoBehaviour
 
         destinationSlot.GetInventory().AddItemAtIndex(GetItem(), destinationSlot.index, amount);
 
+        OnItemPlaced();
+    }
+
+    /// <summary>
+    /// Syncs the placeholder and the UI after the cursor placed an item
+    /// </summary>
+    private void OnItemPlaced()
+    {
         //Check if we are now holding a new item
         if (IsHoldingItem())
         {
@@ -322,7 +330,19 @@ public class PlayerCursor : MonoBehaviour
     /// <param name="amount"></param>
     public void PlaceItem(Inventory inventory, int amount = -1)
     {
+        if (!IsHoldingItem() || inventory == null)
+        {
+            return;
+        }
 
+        // Slot after slot without swapping; what does not fit stays in the hand.
+        int keep = (amount == -1) ? 0 : GetItem().instanceData.count - amount;
+        for (int i = 0; i < inventory.inventory.Length && GetItem().instanceData.count > keep; i++)
+        {
+            inventory.AddItemAtIndex(GetItem(), i, GetItem().instanceData.count - keep, false);
+        }
+
+        OnItemPlaced();
     }
 
     /// <summary>

@@ -121,9 +121,13 @@ public class SnowTrackManager : NetworkBehaviour
             
         }
         staticSplatBrushObject.transform.localPosition = new Vector3(0, 0, 0);
+        staticSplatBrushMat = staticSplatBrushObject.GetComponent<MeshRenderer>().material;
     }
 
     public void SetSplatBrushAlpha(float alpha)
     {
+        Color color = staticSplatBrushMat.color;
+        color.a = alpha;
+        staticSplatBrushMat.color = color;
     }
 }

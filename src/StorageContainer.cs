@@ -23,7 +23,7 @@ public class StorageContainer : Interactable
     /// </summary>
     public override void OnLeftClick()
     {
-        // Sent to the cursor's Interactable overload, which currently does nothing.
+        // Sent to the cursor's Interactable overload, which puts the held stack in this inventory.
         game.inventoryUIManager.cursor.OnLeftClick(this);
     }
 
