@@ -64,7 +64,7 @@ public class Inventory : MonoBehaviour
         {
             return;
         }
-        SetItem(index, item.internalData, (target.IsNull() ? 0 : target.instanceData.count) + moved);
+        SetItem(index, item.internalData, target.instanceData.count + moved);
         if (item.HasSlot())
         {
             item.GetInventory().TakeItem(item.slot.index, moved);
