@@ -68,18 +68,30 @@ public class SnowTrackManager : NetworkBehaviour
     
     private bool IsGrounded()
     {
-        // Only the authoritative client raycasts; the SyncVar then carries the result to the
-        // others.
+        // Only the authoritative client raycasts; a change goes to the server, whose SyncVar then
+        // carries the result to the others.
         if(hasAuthority)
         {
             Ray ray = new Ray(transform.position, Vector3.down);
             // The ray starts at the object's pivot, so distToGround has to cover the distance from
             // the pivot down to the ground.
-            isGrounded = Physics.Raycast(ray, distToGround);
+            bool grounded = Physics.Raycast(ray, distToGround);
+            if(grounded != isGrounded)
+            {
+                CmdSetGrounded(grounded);
+            }
+            isGrounded = grounded;
         }
 
         // Clients without authority use the last synced value, which starts as true.
         return isGrounded;
+    }
+
+    // A SyncVar only syncs from the server, so the client with authority sets it there.
+    [Command]
+    private void CmdSetGrounded(bool grounded)
+    {
+        isGrounded = grounded;
     }
 
     private void InitializeSplatBrush()
