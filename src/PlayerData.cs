@@ -31,7 +31,7 @@ public static class PlayerData
     public static float startingFood = 100f;
     public static float startingWater = 100f;
 
-    public static float respawnHelath = 80f;
+    public static float respawnHealth = 80f;
     public static float respawnTemperature = 80f;
     public static float respawnFood = 60f;
     public static float respawnWater = 60f;
