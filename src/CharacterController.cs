@@ -112,12 +112,10 @@ public class CharacterController : NetworkBehaviour
 
     void UpdateAnimationState() {
         bool isMoving = movement.x != 0f || movement.z != 0f || GetCurrentSpeed() >= 0.5f;
-        bool isActuallySprinting = isSprinting;
-        bool isActuallyCrouching = isCrouching;
         int forward = isMoving ? 0 : -1;
         
-        animator.SetBool("IsCrouching", isActuallyCrouching);
-        animator.SetBool("IsSprinting", isActuallySprinting);
+        animator.SetBool("IsCrouching", isCrouching);
+        animator.SetBool("IsSprinting", isSprinting);
         animator.SetInteger("MoveDirection", forward);
     }
 

@@ -448,9 +448,9 @@ public class PlayerCursor : MonoBehaviour
     public void RemovePlaceholder()
     {
         // The inventory is read before the reset so its UI can still be refreshed.
-        Inventory temp = placeholder.GetInventory();
+        Inventory placeholderInventory = placeholder.GetInventory();
         placeholder = new Item();
-        temp.UpdateInventoryUI();
+        placeholderInventory.UpdateInventoryUI();
     }
 
     /// <summary>
