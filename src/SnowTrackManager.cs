@@ -129,7 +129,7 @@ public class SnowTrackManager : NetworkBehaviour
             // same object.
             staticSplatBrushObject.GetComponent<MeshFilter>().mesh = gameObject.GetComponent<MeshFilter>().mesh;
             // Flattened to 0.01 on y so the copied mesh acts as a thin footprint.
-            staticSplatBrushObject.transform.localScale = new Vector3(this.splatBrushSize, 0.01f * 1, this.splatBrushSize);
+            staticSplatBrushObject.transform.localScale = new Vector3(this.splatBrushSize, 0.01f, this.splatBrushSize);
             
         }
         staticSplatBrushObject.transform.localPosition = new Vector3(0, 0, 0);
